@@ -14,8 +14,16 @@ namespace EvbeVan.GGJ2019_WhatHomeMeansToYou
         private Panels m_currentGoToPanel;
 
         /// <summary>
+        /// Entry 0 starts whenever the panel is shown; a caller may then pick another entry.
+        /// </summary>
+        private void OnEnable()
+        {
+            InitiateSuperText(0);
+        }
+
+        /// <summary>
         /// _getIndex must be within m_SuperTexts. Text and target panel are set before the
-        /// coroutine starts, so the sequence reads them.
+        /// coroutine starts, so the sequence reads them. A running sequence is replaced.
         /// </summary>
         public void InitiateSuperText(int _getIndex)
         {
@@ -23,6 +31,7 @@ namespace EvbeVan.GGJ2019_WhatHomeMeansToYou
             var _getSuperText = m_SuperTexts[_getIndex];
             m_TextComponent.text = _getSuperText.SuperText;
             m_currentGoToPanel = _getSuperText.ProceedToPanel;
+            StopCoroutine("SuperTextSequence");
             StartCoroutine("SuperTextSequence");
         }
 
