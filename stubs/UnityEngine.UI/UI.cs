@@ -13,10 +13,7 @@ namespace UnityEngine.UI
         public Sprite sprite;
     }
 
-    public class Text : Graphic
-    {
-        public string text = "";
-    }
+    public class Text : Graphic { }
 
     public class Slider : Behaviour
     {

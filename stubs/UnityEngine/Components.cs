@@ -30,7 +30,6 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float pitch = 1f;
-        public float volume = 1f;
         public bool isPlaying { get; private set; }
 
         public void Play()

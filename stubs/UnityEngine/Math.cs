@@ -126,9 +126,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random s_random = new System.Random();
-
-        public static void InitState(int seed) => s_random = new System.Random(seed);
+        private static readonly System.Random s_random = new System.Random();
 
         /// <summary>
         /// The max is excluded; an empty range gives min.
