@@ -60,16 +60,24 @@ namespace Tests
         }
 
         /// <summary>
-        /// Enters WhatIsHome on one minigame and round, and plays it as steer says until the panel
-        /// changes.
+        /// Enters WhatIsHome on one minigame and round.
         /// </summary>
-        static GameScene PlayMinigame(int index, int round, System.Action<GameScene> steer)
+        static GameScene EnterMinigame(int index, int round)
         {
             GameScene scene = GameScene.Build();
             Play.Game.CurrentMinigameIndex = index;
             Play.Game.CurrentMinigameRotations = round;
             scene.PanelController.ChangePanel(Panels.WhatIsHome, true);
             Engine.Run(0.1f);
+            return scene;
+        }
+
+        /// <summary>
+        /// Plays a minigame as steer says until the panel changes.
+        /// </summary>
+        static GameScene PlayMinigame(int index, int round, System.Action<GameScene> steer)
+        {
+            GameScene scene = EnterMinigame(index, round);
             Play.Until(() => Play.Panel != Panels.WhatIsHome, 200, () => steer(scene));
             Input.ReleaseAll();
             return scene;
@@ -104,11 +112,7 @@ namespace Tests
         [InlineData(3, 50)]
         public void TogaGetsMoney_SpawnsTheRoundsNotes(int round, int notes)
         {
-            GameScene.Build();
-            Play.Game.CurrentMinigameIndex = 1;
-            Play.Game.CurrentMinigameRotations = round;
-            GenericSingleton<PanelController>.instance.ChangePanel(Panels.WhatIsHome, true);
-            Engine.Run(0.1f);
+            EnterMinigame(1, round);
             Assert.Equal(notes, Object.FindObjectsOfType<TogaGetsMoney_Money>().Length);
         }
 
@@ -139,11 +143,7 @@ namespace Tests
         [InlineData(3, 3, false, false)]
         public void FamilyAndFriends_SpawnsTheRoundsPeopleAndPictures(int round, int people, bool mother, bool father)
         {
-            GameScene scene = GameScene.Build();
-            Play.Game.CurrentMinigameIndex = 2;
-            Play.Game.CurrentMinigameRotations = round;
-            scene.PanelController.ChangePanel(Panels.WhatIsHome, true);
-            Engine.Run(0.1f);
+            GameScene scene = EnterMinigame(2, round);
             Assert.Equal(people, Object.FindObjectsOfType<FamilyAndFriends_LitPerson>().Length);
             Assert.Equal((mother, father), (scene.MotherPicture.activeSelf, scene.FatherPicture.activeSelf));
         }

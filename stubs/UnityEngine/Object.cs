@@ -46,11 +46,12 @@ namespace UnityEngine
                 {
                     foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (field.GetValue(component) is Object reference && map.TryGetValue(reference, out Object mapped))
+                        object value = field.GetValue(component);
+                        if (value is Object reference && map.TryGetValue(reference, out Object mapped))
                         {
                             field.SetValue(component, mapped);
                         }
-                        else if (field.GetValue(component) is Object[] references)
+                        else if (value is Object[] references)
                         {
                             var array = (Object[])references.Clone();
                             for (int i = 0; i < array.Length; i++)
