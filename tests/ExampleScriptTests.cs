@@ -56,6 +56,16 @@ namespace Tests
             action.Remove(() => { });
             action.Call();
             Assert.Equal(new[] { "adder", "b", "late" }, calls);
+
+            calls.Clear();
+            var oneShot = new FastAction();
+            Action once = null;
+            once = () => { calls.Add("once"); oneShot.Remove(once); };
+            oneShot.Add(once);
+            oneShot.Add(b);
+            oneShot.Call();
+            oneShot.Call();
+            Assert.Equal(new[] { "once", "b", "b" }, calls);
         }
 
         [Fact]
@@ -75,6 +85,15 @@ namespace Tests
             one.Remove(first); two.Remove(second); three.Remove(third);
             one.Call(4); two.Call(5, "x"); three.Call(6, "y", false);
             Assert.Equal(new[] { "1:1", "1b:1", "2:2b", "3:3cTrue", "1b:4" }, calls);
+
+            calls.Clear();
+            var oneShot = new FastAction<int>();
+            Action<int> once = null;
+            once = x => { calls.Add($"once:{x}"); oneShot.Remove(once); };
+            oneShot.Add(once);
+            oneShot.Add(first);
+            oneShot.Call(7);
+            Assert.Equal(new[] { "once:7", "1:7" }, calls);
         }
 
         [Fact]

@@ -48,13 +48,14 @@ namespace TMPro
         public void Call()
         {
             // A callback added during Call is appended after the current node, so it runs in the
-            // same call. If a callback removes its own node, Next then returns null and the
-            // remaining callbacks are skipped for that call.
+            // same call. A callback that removes its own node is detached, so the walk goes on from
+            // the node that followed it.
             LinkedListNode<Action> node = delegates.First;
             while (node != null)
             {
+                LinkedListNode<Action> next = node.Next;
                 node.Value();
-                node = node.Next;
+                node = node.List != null ? node.Next : next;
             }
         }
     }
@@ -99,8 +100,9 @@ namespace TMPro
             LinkedListNode<Action<A>> node = delegates.First;
             while (node != null)
             {
+                LinkedListNode<Action<A>> next = node.Next;
                 node.Value(a);
-                node = node.Next;
+                node = node.List != null ? node.Next : next;
             }
         }
     }
@@ -145,8 +147,9 @@ namespace TMPro
             LinkedListNode<Action<A, B>> node = delegates.First;
             while (node != null)
             {
+                LinkedListNode<Action<A, B>> next = node.Next;
                 node.Value(a, b);
-                node = node.Next;
+                node = node.List != null ? node.Next : next;
             }
         }
     }
@@ -191,8 +194,9 @@ namespace TMPro
             LinkedListNode<Action<A, B, C>> node = delegates.First;
             while (node != null)
             {
+                LinkedListNode<Action<A, B, C>> next = node.Next;
                 node.Value(a, b, c);
-                node = node.Next;
+                node = node.List != null ? node.Next : next;
             }
         }
     }
