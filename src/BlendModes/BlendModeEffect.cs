@@ -21,6 +21,10 @@ namespace BlendModes
 		[SerializeField]
 		Color _tintColor = Color.white;
 
+		// The last material this effect made for itself (every Normal, mesh and particle one), destroyed
+		// once it is replaced; the shared sprite and UI materials stay.
+		Material _ownMaterial;
+
 		public BlendMode BlendMode
 		{
 			get
@@ -188,7 +192,10 @@ namespace BlendModes
 				return;
 			}
 			
+			var previous = _ownMaterial;
 			Material = BlendMaterials.GetMaterial(ObjectType, renderMode, blendMode);
+			_ownMaterial = blendMode == BlendMode.Normal || ObjectType == ObjectType.MeshDefault || ObjectType == ObjectType.ParticleDefault ? Material : null;
+			if (previous) DestroyImmediate(previous);
 			// Must follow the material swap: these setters push the stored texture and tint onto
 			// the new material.
 			Texture = Texture;
@@ -215,7 +222,9 @@ namespace BlendModes
 			var texture = Texture;
 
 			// Restores the Normal material on disable. For UI types this assigns null.
-			Material = BlendMaterials.GetMaterial(ObjectType, RenderMode.Grab, BlendMode.Normal);
+			var previous = _ownMaterial;
+			Material = _ownMaterial = BlendMaterials.GetMaterial(ObjectType, RenderMode.Grab, BlendMode.Normal);
+			if (previous) DestroyImmediate(previous);
 
 			if (Material && texture)
 			{

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's object model: Object, GameObject, Component, Behaviour,
 // MonoBehaviour, ScriptableObject and Transform, with Unity's lifecycle order (Awake and OnEnable on
-// activation, OnDisable on deactivation, Start before the first Update) and Instantiate.
+// activation, OnDisable on deactivation, Start before the first Update), Instantiate and DestroyImmediate.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -32,6 +32,11 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Component => FindObjectsOfType<T>().FirstOrDefault();
+
+        /// <summary>
+        /// Called on assets such as materials: the object then equals null.
+        /// </summary>
+        public static void DestroyImmediate(Object obj) => obj.m_isDestroyed = true;
 
         /// <summary>
         /// Copies the hierarchy and points every reference inside it at the copies.
