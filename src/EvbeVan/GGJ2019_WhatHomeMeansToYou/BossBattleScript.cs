@@ -215,7 +215,7 @@ namespace EvbeVan.GGJ2019_WhatHomeMeansToYou
                 case MazeCellSide.Left:
                     // Bounds are checked first so the neighbour index stays inside the array. Then
                     // the neighbouring cell's wall that faces the player is tested.
-                    if (m_PlayerPos.x > 0 && !m_MazeAlgorithm.Maze[(int)m_PlayerPos.x - 1, (int)m_PlayerPos.y].CellSides[0].activeSelf)
+                    if (m_PlayerPos.x > 0 && !m_MazeAlgorithm.Maze[(int)m_PlayerPos.x - 1, (int)m_PlayerPos.y].CellSides[(int)MazeCellSide.Right].activeSelf)
                     {
                         canMove = true;
                         toBeReturned.x--;
@@ -224,7 +224,7 @@ namespace EvbeVan.GGJ2019_WhatHomeMeansToYou
 
                 // Right
                 case MazeCellSide.Right:
-                    if (m_PlayerPos.x < m_MazeAlgorithm.MazeSize.x - 1 && !m_MazeAlgorithm.Maze[(int)m_PlayerPos.x + 1, (int)m_PlayerPos.y].CellSides[1].activeSelf)
+                    if (m_PlayerPos.x < m_MazeAlgorithm.MazeSize.x - 1 && !m_MazeAlgorithm.Maze[(int)m_PlayerPos.x + 1, (int)m_PlayerPos.y].CellSides[(int)MazeCellSide.Left].activeSelf)
                     {
                         canMove = true;
                         toBeReturned.x++;
@@ -235,7 +235,7 @@ namespace EvbeVan.GGJ2019_WhatHomeMeansToYou
                 case MazeCellSide.Up:
                     // Up lowers y because row 0 is the top row (cells are placed at negative y per
                     // row).
-                    if (m_PlayerPos.y > 0 && !m_MazeAlgorithm.Maze[(int)m_PlayerPos.x, (int)m_PlayerPos.y - 1].CellSides[2].activeSelf)
+                    if (m_PlayerPos.y > 0 && !m_MazeAlgorithm.Maze[(int)m_PlayerPos.x, (int)m_PlayerPos.y - 1].CellSides[(int)MazeCellSide.Down].activeSelf)
                     {
                         canMove = true;
                         toBeReturned.y--;
@@ -244,7 +244,7 @@ namespace EvbeVan.GGJ2019_WhatHomeMeansToYou
 
                 // Down
                 case MazeCellSide.Down:
-                    if (m_PlayerPos.y < m_MazeAlgorithm.MazeSize.y - 1 && !m_MazeAlgorithm.Maze[(int)m_PlayerPos.x, (int)m_PlayerPos.y + 1].CellSides[3].activeSelf)
+                    if (m_PlayerPos.y < m_MazeAlgorithm.MazeSize.y - 1 && !m_MazeAlgorithm.Maze[(int)m_PlayerPos.x, (int)m_PlayerPos.y + 1].CellSides[(int)MazeCellSide.Up].activeSelf)
                     {
                         canMove = true;
                         toBeReturned.y++;

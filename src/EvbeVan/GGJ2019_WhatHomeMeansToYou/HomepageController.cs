@@ -81,8 +81,7 @@ namespace EvbeVan.GGJ2019_WhatHomeMeansToYou {
 
 			PanelController.instance.ChangePanel(Panels.SuperText, true);
 
-			// Index 2 is assumed to hold the SuperText panel.
-			PanelController.instance.Panels[2].GetComponent<SuperTextController>().InitiateSuperText(0);
+			PanelController.instance.Panels[(int)Panels.SuperText].GetComponent<SuperTextController>().InitiateSuperText(0);
 		}
 		
 	}

@@ -169,8 +169,8 @@ namespace EvbeVan.GGJ2019_WhatHomeMeansToYou
                 yield return new WaitForSeconds(0.5f);
                 
                 GenericSingleton<PanelController>.instance.ChangePanel(Panels.SuperText, true);
-                // Assumes Panels[2] holds a SuperTextController; entry 1 of its texts is shown.
-                GenericSingleton<PanelController>.instance.Panels[2].GetComponent<SuperTextController>().InitiateSuperText(1);
+                // Entry 1 of the SuperText panel's texts is shown.
+                GenericSingleton<PanelController>.instance.Panels[(int)Panels.SuperText].GetComponent<SuperTextController>().InitiateSuperText(1);
             }
         }
     }
