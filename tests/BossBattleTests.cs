@@ -11,22 +11,11 @@ namespace Tests
     {
         // In MazeCell.CellSides' order: Right, Left, Down, Up; row 0 is the top row.
         static readonly KeyCode[] Keys = { KeyCode.RightArrow, KeyCode.LeftArrow, KeyCode.DownArrow, KeyCode.UpArrow };
-        static readonly (int x, int y)[] Steps = { (1, 0), (-1, 0), (0, 1), (0, -1) };
 
         static (int x, int y) CellAt(GameScene scene, Transform who)
         {
             MazeCell cell = scene.Maze.Maze.Cast<MazeCell>().Single(c => c.transform.position == who.position);
             return ((int)cell.CellPos.x, (int)cell.CellPos.y);
-        }
-
-        /// <summary>
-        /// The cell one side over, if the walls of both cells between them are off.
-        /// </summary>
-        static (int x, int y)? Through(MazeCell[,] maze, (int x, int y) from, int side)
-        {
-            (int x, int y) to = (from.x + Steps[side].x, from.y + Steps[side].y);
-            bool inside = to.x >= 0 && to.y >= 0 && to.x < maze.GetLength(0) && to.y < maze.GetLength(1);
-            return inside && !maze[from.x, from.y].CellSides[side].activeSelf && !maze[to.x, to.y].CellSides[side ^ 1].activeSelf ? to : ((int, int)?)null;
         }
 
         static void TapSide(GameScene scene, int side) => Play.Tap(Keys[scene.Ghost.activeSelf ? side ^ 1 : side]);
@@ -41,7 +30,7 @@ namespace Tests
                 Assert.False(scene.Ghost.activeSelf);
                 (int x, int y) from = CellAt(scene, scene.MazePlayer);
                 int side = random.Next(4), blocked = Play.Heard("snd_cantMoveMaze");
-                (int x, int y)? to = Through(scene.Maze.Maze, from, side);
+                (int x, int y)? to = Play.Through(scene.Maze.Maze, from, side);
                 Play.Tap(Keys[side]);
                 Assert.Equal(to ?? from, CellAt(scene, scene.MazePlayer));
                 Assert.Equal(blocked + (to.HasValue ? 0 : 1), Play.Heard("snd_cantMoveMaze"));
@@ -58,7 +47,7 @@ namespace Tests
             {
                 (int x, int y) from = CellAt(scene, scene.MazePlayer);
                 Play.Tap(Keys[side]);
-                Assert.Equal(Through(scene.Maze.Maze, from, side ^ 1) ?? from, CellAt(scene, scene.MazePlayer));
+                Assert.Equal(Play.Through(scene.Maze.Maze, from, side ^ 1) ?? from, CellAt(scene, scene.MazePlayer));
             }
         }
 
@@ -77,7 +66,7 @@ namespace Tests
                     (int x, int y) cell = queue.Dequeue();
                     for (int side = 0; side < 4; side++)
                     {
-                        if (Through(scene.Maze.Maze, cell, side) is (int, int) next && !cameFrom.ContainsKey(next))
+                        if (Play.Through(scene.Maze.Maze, cell, side) is (int, int) next && !cameFrom.ContainsKey(next))
                         {
                             cameFrom[next] = (cell, side);
                             queue.Enqueue(next);

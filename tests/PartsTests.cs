@@ -15,25 +15,17 @@ namespace Tests
         /// </summary>
         static (int reached, int openings) Walk(MazeCell[,] maze)
         {
-            int width = maze.GetLength(0), height = maze.GetLength(1), openings = 0;
-            for (int x = 0; x < width; x++)
-                for (int y = 0; y < height; y++)
-                {
-                    if (x + 1 < width && !maze[x, y].CellSides[0].activeSelf && !maze[x + 1, y].CellSides[1].activeSelf) openings++;
-                    if (y + 1 < height && !maze[x, y].CellSides[2].activeSelf && !maze[x, y + 1].CellSides[3].activeSelf) openings++;
-                }
-            var seen = new HashSet<MazeCell> { maze[0, 0] };
-            var queue = new Queue<MazeCell>(seen);
+            var cells = Enumerable.Range(0, maze.GetLength(0)).SelectMany(x => Enumerable.Range(0, maze.GetLength(1)).Select(y => (x, y))).ToList();
+            int openings = cells.Count(c => Play.Through(maze, c, 0) != null) + cells.Count(c => Play.Through(maze, c, 2) != null);
+            var seen = new HashSet<(int x, int y)> { (0, 0) };
+            var queue = new Queue<(int x, int y)>(seen);
             while (queue.Count > 0)
             {
-                MazeCell cell = queue.Dequeue();
-                int x = (int)cell.CellPos.x, y = (int)cell.CellPos.y;
-                var next = new List<MazeCell>();
-                if (!cell.CellSides[0].activeSelf) next.Add(maze[x + 1, y]);
-                if (!cell.CellSides[1].activeSelf) next.Add(maze[x - 1, y]);
-                if (!cell.CellSides[2].activeSelf) next.Add(maze[x, y + 1]);
-                if (!cell.CellSides[3].activeSelf) next.Add(maze[x, y - 1]);
-                foreach (MazeCell n in next.Where(seen.Add)) queue.Enqueue(n);
+                (int x, int y) cell = queue.Dequeue();
+                for (int side = 0; side < 4; side++)
+                {
+                    if (Play.Through(maze, cell, side) is (int, int) next && seen.Add(next)) queue.Enqueue(next);
+                }
             }
             return (seen.Count, openings);
         }

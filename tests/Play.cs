@@ -65,6 +65,19 @@ namespace Tests
                 .OrderBy(p => (p - (Vector2)from.position).magnitude).DefaultIfEmpty((Vector2)from.position).First();
         }
 
+        // In MazeCell.CellSides' order: Right, Left, Down, Up; row 0 is the top row.
+        static readonly (int x, int y)[] Steps = { (1, 0), (-1, 0), (0, 1), (0, -1) };
+
+        /// <summary>
+        /// The cell one side over, if the walls of both cells between them are off.
+        /// </summary>
+        public static (int x, int y)? Through(MazeCell[,] maze, (int x, int y) from, int side)
+        {
+            (int x, int y) to = (from.x + Steps[side].x, from.y + Steps[side].y);
+            bool inside = to.x >= 0 && to.y >= 0 && to.x < maze.GetLength(0) && to.y < maze.GetLength(1);
+            return inside && !maze[from.x, from.y].CellSides[side].activeSelf && !maze[to.x, to.y].CellSides[side ^ 1].activeSelf ? to : ((int, int)?)null;
+        }
+
         public static int Heard(string clip) => AudioSource.lines.Count(l => l.Contains(clip));
 
         public static GameController Game => GenericSingleton<GameController>.instance;
